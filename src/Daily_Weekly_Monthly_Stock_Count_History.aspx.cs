@@ -76,6 +76,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	private UtilityFunction posUtil;
 	private CultureInfo culture;
 	private StockCountHistory history;
+	private ReportDocument cryRpt;
 
 	private string stockType = "1";
 	private string langId = "1";
@@ -128,11 +129,17 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	}
 
 	/// <summary>
-	/// The connection opened in Page_Load is closed here, after the response has been written.
+	/// The connection opened in Page_Load and the report exported from it are closed here, after
+	/// the response has been written.
 	/// </summary>
 	protected void Page_Unload(object sender, EventArgs e)
 	{
 		conn.Close();
+		if (cryRpt != null)
+		{
+			cryRpt.Close();
+			cryRpt.Dispose();
+		}
 	}
 
 	private DataTable getDailyStock()
@@ -294,7 +301,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 			DataSet dataset = createDataSet();
 			dataset.Tables.Add(posDataTable);
 
-			var cryRpt = new ReportDocument();
+			cryRpt = new ReportDocument();
 			// langId "1" picks the English layout and anything else the Thai one. The header
 			// choice below tests for "2" instead, so the two checks agree only when langId is "1"
 			// or "2".
@@ -424,7 +431,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	/// <summary>
 	/// Loads one document's header for this store. Each staff name is first name plus last name.
 	/// The document header text is looked up in the current language. Every missing value becomes
-	/// an empty string. If no row matches, the string fields stay null and the status stays 0.
+	/// an empty string. If no row matches, the string fields stay empty and the status stays 0.
 	/// </summary>
 	private HistoryData getHistory()
 	{
@@ -572,14 +579,14 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	private class HistoryData
 	{
 		private int documentStatus;
-		private string documentNo;
-		private string countDate;
-		private string approveDate;
-		private string remark;
-		private string countStaff;
-		private string updateStaff;
-		private string approveStaff;
-		private string cancelStaff;
+		private string documentNo = "";
+		private string countDate = "";
+		private string approveDate = "";
+		private string remark = "";
+		private string countStaff = "";
+		private string updateStaff = "";
+		private string approveStaff = "";
+		private string cancelStaff = "";
 
 		public int DocumentStatus
 		{

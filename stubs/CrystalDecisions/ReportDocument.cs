@@ -2,6 +2,7 @@
 // nothing out: the export writes the loaded report's file name, its parameters and the data
 // rows as plain UTF-8 text, so the page's output can be read and checked.
 
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
@@ -26,7 +27,7 @@ namespace CrystalDecisions.Web
 
 namespace CrystalDecisions.CrystalReports.Engine
 {
-	public class ReportDocument
+	public class ReportDocument : IDisposable
 	{
 		private string fileName;
 		private DataSet dataSource;
@@ -74,6 +75,19 @@ namespace CrystalDecisions.CrystalReports.Engine
 			                   (asAttachment ? "attachment" : "inline") + "; filename=" + attachmentName);
 			response.Write(text.ToString());
 			response.End();
+		}
+
+		// Releases the loaded layout, its data and its parameters.
+		public void Close()
+		{
+			fileName = null;
+			dataSource = null;
+			parameters.Clear();
+		}
+
+		public void Dispose()
+		{
+			Close();
 		}
 	}
 }
