@@ -89,16 +89,6 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 
 	#endregion
 
-	protected new global::System.Web.Profile.DefaultProfile Profile
-	{
-		get { return ((global::System.Web.Profile.DefaultProfile) (Context.Profile)); }
-	}
-
-	protected new global::System.Web.HttpApplication ApplicationInstance
-	{
-		get { return Context.ApplicationInstance; }
-	}
-
 	/// <summary>
 	/// All query-string values are read without defaults. A missing langId, invId, docId or crForm
 	/// makes the parsing or comparisons that follow throw.
