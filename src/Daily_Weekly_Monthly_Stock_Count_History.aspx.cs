@@ -85,7 +85,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	private string inventoryName = "";
 	private string yearParam;
 	private string monthParam;
-	private string crFromToUse = "1";
+	private string crFormToUse = "1";
 
 	#endregion
 
@@ -104,7 +104,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 		documentId = Request.QueryString["docId"];
 		inventoryId = Request.QueryString["invId"];
 		inventoryName = Request.QueryString["invName"];
-		crFromToUse = Request.QueryString["crForm"];
+		crFormToUse = Request.QueryString["crForm"];
 		yearParam = Request.QueryString["year"];
 		monthParam = Request.QueryString["month"];
 
@@ -220,41 +220,41 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 				fileName = "daily_" + data.ApproveDate;
 				// crForm "1" reads the counted lines of a saved document. Any other value builds a
 				// blank form from the current stock list of the store.
-				if (crFromToUse.Equals("1"))
+				if (crFormToUse.Equals("1"))
 				{
 					listHistory = history.stockCountDailyHistoryDetail(dbUtil, conn, Convert.ToInt32(inventoryId),
 					                                                   Convert.ToInt32(documentId), isApprove);
 				}
 				else
 				{
-					DataTable tableDatail = getDailyStock();
-					listHistory = dataTableToList(tableDatail);
+					DataTable tableDetail = getDailyStock();
+					listHistory = dataTableToList(tableDetail);
 				}
 				break;
 			case WEEKLY_STOCK:
 				fileName = "weekly_" + data.ApproveDate;
-				if (crFromToUse.Equals("1"))
+				if (crFormToUse.Equals("1"))
 				{
 					listHistory = history.stockCountWeeklyHistoryDetail(dbUtil, conn, Convert.ToInt32(inventoryId),
 					                                                    Convert.ToInt32(documentId), isApprove);
 				}
 				else
 				{
-					DataTable tableDatail = getWeeklyStock();
-					listHistory = dataTableToList(tableDatail);
+					DataTable tableDetail = getWeeklyStock();
+					listHistory = dataTableToList(tableDetail);
 				}
 				break;
 			case MONTHLY_STOCK:
 				fileName = "monthly_" + data.ApproveDate;
-				if (crFromToUse.Equals("1"))
+				if (crFormToUse.Equals("1"))
 				{
 					listHistory = history.stockCountMonthlyHistoryDetail(dbUtil, conn, Convert.ToInt32(inventoryId),
 					                                                     Convert.ToInt32(documentId), isApprove);
 				}
 				else
 				{
-					DataTable tableDatail = getMonthlyStock();
-					listHistory = dataTableToList(tableDatail);
+					DataTable tableDetail = getMonthlyStock();
+					listHistory = dataTableToList(tableDetail);
 				}
 				break;
 		}
@@ -263,18 +263,18 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 		if (listHistory.Count > 0)
 		{
 			DataTable posDataTable = createDataTable();
-			foreach (var history in listHistory)
+			foreach (var material in listHistory)
 			{
 				DataRow row = posDataTable.NewRow();
-				row[COLUMN_CODE] = history.MaterialCode;
-				row[COLUMN_NAME] = history.MaterialName;
+				row[COLUMN_CODE] = material.MaterialCode;
+				row[COLUMN_NAME] = material.MaterialName;
 				// The Balance column is filled from ProductDiscountAmount, and Count from
 				// MaterialAmount. Both use the shop's quantity format and culture, so the
 				// separators follow the chosen language.
-				row[COLUMN_BALANCE] = history.ProductDiscountAmount.ToString(formatClass.MaterialQtyFormat, culture);
-				row[COLUMN_COUNT] = history.MaterialAmount.ToString(formatClass.MaterialQtyFormat, culture);
+				row[COLUMN_BALANCE] = material.ProductDiscountAmount.ToString(formatClass.MaterialQtyFormat, culture);
+				row[COLUMN_COUNT] = material.MaterialAmount.ToString(formatClass.MaterialQtyFormat, culture);
 
-				var diff = history.DiffAmount;
+				var diff = material.DiffAmount;
 				var value = diff.ToString(formatClass.MaterialQtyFormat, culture);
 				// Positive differences get an explicit "+" so they read as surplus. Zero and
 				// negative values keep the format's own output, for example -3 stays "-3" and 0
@@ -284,7 +284,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 					value = "+" + diff.ToString(formatClass.MaterialQtyFormat, culture);
 				}
 				row[COLUMN_DIFF] = value;
-				row[COLUMN_UNIT] = history.MaterialUnitName;
+				row[COLUMN_UNIT] = material.MaterialUnitName;
 				posDataTable.Rows.Add(row);
 			}
 
@@ -297,7 +297,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 			// or "2".
 			if (langId.Equals("1"))
 			{
-				if (crFromToUse.Equals("1"))
+				if (crFormToUse.Equals("1"))
 				{
 					cryRpt.Load(Server.MapPath(CR_FILE_NAME_EN));
 				}
@@ -308,7 +308,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 			}
 			else
 			{
-				if (crFromToUse.Equals("1"))
+				if (crFormToUse.Equals("1"))
 				{
 					cryRpt.Load(Server.MapPath(CR_FILE_NAME_TH));
 				}
@@ -333,7 +333,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 			switch (stockType)
 			{
 				case DAILY_STOCK:
-					if (crFromToUse.Equals("1"))
+					if (crFormToUse.Equals("1"))
 					{
 						if (!langId.Equals("2"))
 						{
@@ -357,7 +357,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 					}
 					break;
 				case WEEKLY_STOCK:
-					if (crFromToUse.Equals("1"))
+					if (crFormToUse.Equals("1"))
 					{
 						if (!langId.Equals("2"))
 						{
@@ -381,7 +381,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 					}
 					break;
 				case MONTHLY_STOCK:
-					if (crFromToUse.Equals("1"))
+					if (crFormToUse.Equals("1"))
 					{
 						if (!langId.Equals("2"))
 						{
