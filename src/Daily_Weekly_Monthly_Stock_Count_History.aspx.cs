@@ -78,7 +78,7 @@ public partial class Inventory_Report_CrStockCountHistory : System.Web.UI.Page
 	private StockCountHistory history;
 	private ReportDocument cryRpt;
 
-	private string stockType = "1";
+	private string stockType = DAILY_STOCK;
 	private string langId = "1";
 	private string documentId;
 	private string inventoryId = "1";
